@@ -75,7 +75,7 @@ namespace Dzemat.TV
                 return;
             }
 
-            if (!Uri.TryCreate(url, UriKind.Absolute, out Uri? parsedUri))
+            if (!Uri.TryCreate(url, UriKind.Absolute, out _))
             {
                 ShowError("Invalid URL format.");
                 return;
